@@ -1,5 +1,4 @@
 using System;
-using XnaFramework.Animation;
 
 namespace Animation
 {

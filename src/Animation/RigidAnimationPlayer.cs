@@ -416,8 +416,8 @@ namespace Animation
                         Matrix rotationMat = Matrix.CreateFromQuaternion(keyframe.Rotation);
                         // Whole matrices are blended linearly, not slerped. Renormalizing the axes
                         // below restores unit scale but not exact orthogonality.
-                        rotationMat = (1.0f - fRatio) * m_blendStartTransforms[keyframe.Bone] +
-                                            fRatio * rotationMat;
+                        rotationMat = m_blendStartTransforms[keyframe.Bone] * (1.0f - fRatio) +
+                                            rotationMat * fRatio;
                         
                         m_boneTransforms[keyframe.Bone].Right =  rotationMat.Right/ rotationMat.Right.Length();
                         m_boneTransforms[keyframe.Bone].Up = rotationMat.Up/ rotationMat.Up.Length();

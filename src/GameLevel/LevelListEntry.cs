@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework;
-using XnaFramework.Animation;
 
 
 namespace GameLevel
