@@ -354,14 +354,14 @@ namespace Animation
                     {
                         if (time >= m_currentClip.Clip.Duration)
                         {
-                            m_currentClip.CurTime = m_currentClip.Clip.Duration;
+                            time = m_currentClip.Clip.Duration;
                         }
                     }
                     else
                     {
                         if (time < TimeSpan.Zero)
                         {
-                            m_currentClip.CurTime = TimeSpan.Zero;
+                            time = TimeSpan.Zero;
                         }
                     }
                 }

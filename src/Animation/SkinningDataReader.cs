@@ -26,7 +26,7 @@ namespace Animation
             Matrix[] bindPose = input.ReadObject<Matrix[]>();
             int[] skeletonHierarchy = input.ReadObject<int[]>();
 
-            return new SkinningData(inverseBindPose, bindPose, skeletonHierarchy);
+            return new SkinningData(bindPose, inverseBindPose, skeletonHierarchy);
         }
     }
 
