@@ -726,9 +726,7 @@ namespace Conversation
                 iCurrentCharacterIndex++;
             }
 
-            // Only the italic characters are returned; the import set built above is not passed
-            // on.
-            return new LocalizableCharSetReturn( strText, strExportCharSet );
+            return new LocalizableCharSetReturn( strImportCharSet, strExportCharSet );
         }
     }
     #endregion
