@@ -110,7 +110,8 @@ namespace Animation
             }
 
             // Update Audio
-            if (m_OnTriggerAudio != null && m_playbackOptions.m_fMultiplier > 0)
+            TriggerAudioDelegate onTriggerAudio = m_OnTriggerAudio;
+            if (onTriggerAudio != null && m_playbackOptions.m_fMultiplier > 0)
             {
                 // Every cue whose time is at or before CurTime fires once, in list order, so the
                 // audio keys must be sorted by time. A large step can fire several cues in one
@@ -124,7 +125,7 @@ namespace Animation
                         break;
                     }
 
-                    m_OnTriggerAudio(audioKey.Audio);
+                    onTriggerAudio(audioKey.Audio);
                     m_currentClip.CurAudioKeyframe++;     // Move to next audio keyframe
                 }
             }

@@ -22,7 +22,7 @@ namespace ParticleEffect
         {
             base.Initialize(emitdata);
 
-            if (emitdata.Params.Length != 3)
+            if (emitdata.Params == null || emitdata.Params.Length != 3)
             {
                 throw new Exception(this.GetType() + " requires one arguments specifying the[Length][Width][Height]!\n");
             }

@@ -23,7 +23,7 @@ namespace ParticleEffect
             base.Initialize(emitdata);
 
             // Should have one parameter for sphere radius
-            if (emitdata.Params.Length != 1)
+            if (emitdata.Params == null || emitdata.Params.Length != 1)
             {
                 throw new Exception(this.GetType() + " requires one arguments specifying the[Radius]!\n");
             }

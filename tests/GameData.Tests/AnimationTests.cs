@@ -259,6 +259,11 @@ namespace GameData.Tests
             player.Update(TimeSpan.FromSeconds(1));
             Assert.Equal(TimeSpan.FromSeconds(1), player.CurrentTime);
             AssertNear(new Vector3(0, 8, 0), player.GetBoneTransforms()[1].Translation);
+
+            // Played backwards, it is held at zero.
+            player.BlendToAnimation(wave, 0.5f, new AnimationPlaybackOptions(false, -1), BlendFlags.BLEND_ANIMATE);
+            player.Update(TimeSpan.FromSeconds(1.5));
+            Assert.Equal(TimeSpan.Zero, player.CurrentTime);
         }
 
         [Fact]
