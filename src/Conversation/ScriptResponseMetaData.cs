@@ -202,17 +202,16 @@ namespace Conversation
         {
             FormatType type = (FormatType)m_iType;
             String strText = type.ToString() + "(";
-            // The cases match FormatType values: 1 is TextColor and 4 is TextImage. The other
-            // types print empty parentheses.
-            switch (m_iType)
+            // The other types print empty parentheses.
+            switch (type)
             {
                 // Params: color
-                case 1:
+                case FormatType.TextColor:
                     strText += m_color.R + "," + m_color.G + "," + m_color.B;
                     break;
 
                 // Params: string
-                case 4:
+                case FormatType.TextImage:
                     strText += m_strParam;
                     break;
             }
