@@ -197,13 +197,13 @@ namespace Conversation
 		/// <summary>
 		/// Convert from ResponseData to array of string to make it easier for the XmlSerializer to output
 		/// </summary>
-		/// <param name="runScriptArray">ResponseData array to convert</param>
+		/// <param name="responseArray">ResponseData array to convert</param>
 		/// <returns>The converted array of strings</returns>
-		internal static string[] ConvertToStringArray( ResponseData[] runScriptArray )
+		internal static string[] ConvertToStringArray( ResponseData[] responseArray )
 		{
-			string[] strArray = new string[ runScriptArray.Length ];
+			string[] strArray = new string[ responseArray.Length ];
 			int iIndex = 0;
-			foreach ( ResponseData response in runScriptArray )
+			foreach ( ResponseData response in responseArray )
 			{
 				strArray[ iIndex ] = response.ToString();
 				iIndex++;

@@ -34,16 +34,16 @@ namespace ParticleEffect
         /// </summary>
         protected override ParticleEmitterData Read(ContentReader input, ParticleEmitterData existingInstance)
         {
-            ParticleEmitterData resultParticleEffect = new ParticleEmitterData();
+            ParticleEmitterData resultEmitterData = new ParticleEmitterData();
             // Reads must follow the writer order exactly, since the stream holds no field names.
-            resultParticleEffect.EmitterName = input.ReadString();
-            resultParticleEffect.Params = input.ReadObject<string[]>();
-            resultParticleEffect.MinEmitDelay = input.ReadSingle();
-            resultParticleEffect.MaxEmitDelay = input.ReadSingle();
-            resultParticleEffect.MinVelocity = input.ReadSingle();
-            resultParticleEffect.MaxVelocity = input.ReadSingle();
+            resultEmitterData.EmitterName = input.ReadString();
+            resultEmitterData.Params = input.ReadObject<string[]>();
+            resultEmitterData.MinEmitDelay = input.ReadSingle();
+            resultEmitterData.MaxEmitDelay = input.ReadSingle();
+            resultEmitterData.MinVelocity = input.ReadSingle();
+            resultEmitterData.MaxVelocity = input.ReadSingle();
 
-            return resultParticleEffect;
+            return resultEmitterData;
         }
     }
 }
