@@ -82,7 +82,7 @@ namespace Conversation
             int iIndex = 0;
             foreach ( ScriptResponseMetaData MetaData in m_scriptMetaDataArray )
             {
-                MetaData.Character = (int)OffsetArray[ iIndex ];
+                MetaData.Character = OffsetArray[ iIndex ];
                 iIndex++;
             }
             
@@ -97,7 +97,7 @@ namespace Conversation
             iIndex = 0;
             foreach ( FormatResponseMetaData MetaData in m_formatMetaDataArray )
             {
-				MetaData.Character = (int)OffsetArray[ iIndex ];
+				MetaData.Character = OffsetArray[ iIndex ];
                 iIndex++;
             }
             // Cleared so a second call returns early instead of reapplying offsets for another
