@@ -36,16 +36,11 @@ namespace GameData.Tests
             return xnb.Ref(Xnb.ArrayOf("System.Int32, mscorlib")).U(2).I(-1).I(0).Load<SkinningData>();
         }
 
-        private static Xnb Time(Xnb xnb, double seconds)
-        {
-            return xnb.Ref(Xnb.Builtin("TimeSpanReader")).L(TimeSpan.FromSeconds(seconds).Ticks);
-        }
-
         /// <summary>A keyframe as KeyframeReader reads it: type, bone, time, then a Vector3 or a Quaternion.</summary>
         private static Xnb Key(Xnb xnb, Keyframe.KeyframeType type, byte bone, double seconds, params float[] value)
         {
             xnb.Ref(Xnb.Builtin("ByteReader")).Byte((byte)type).Ref(Xnb.Builtin("ByteReader")).Byte(bone);
-            return Time(xnb, seconds).Ref(Xnb.Builtin(value.Length == 3 ? "Vector3Reader" : "QuaternionReader")).F(value);
+            return xnb.Time(seconds).Ref(Xnb.Builtin(value.Length == 3 ? "Vector3Reader" : "QuaternionReader")).F(value);
         }
 
         /// <summary>
@@ -59,7 +54,7 @@ namespace GameData.Tests
             xnb.Ref(Xnb.Builtin("DictionaryReader`2[[" + Xnb.StringType + "],[Animation.AnimationClip, GameData]]")).U((uint)clips.Length);
             foreach (var clip in clips)
             {
-                Time(xnb.Ref(Xnb.String).S(clip.name).Ref(Xnb.Own("Animation.AnimationClipReader")), 1);
+                xnb.Ref(Xnb.String).S(clip.name).Ref(Xnb.Own("Animation.AnimationClipReader")).Time(1);
                 xnb.Need(Xnb.Own("Animation.KeyframeReader"));
                 xnb.Ref(Xnb.Builtin("ListReader`1[[Animation.Keyframe, GameData]]")).U((uint)clip.keys.Length);
                 foreach (Action<Xnb> key in clip.keys)
@@ -68,7 +63,7 @@ namespace GameData.Tests
                 }
             }
             xnb.Ref(Xnb.Builtin("ListReader`1[[Animation.AudioKeyframe, GameData]]")).U(1);
-            return Time(xnb.Ref(Xnb.Own("Animation.AudioKeyframeReader")), 0.5).S("step");
+            return xnb.Ref(Xnb.Own("Animation.AudioKeyframeReader")).Time(0.5).S("step");
         }
 
         /// <summary>"Walk": bone 1 moves up at 0.25 s, bone 0 turns at 0.5 s, bone 1 doubles in size at 0.75 s.</summary>

@@ -213,7 +213,7 @@ namespace GameData.Tests
         {
             return new Xnb(Xnb.Own("ParticleEffect.ParticleEffectDataReader")).Null()
                 .Ref(Xnb.Own("ParticleEffect.ParticleEmitterDataReader")).S(emitter).Strings(parameters).F(0.1f, 0.2f, 3, 4)
-                .S("Smoke").I(50).Ref(Xnb.Builtin("TimeSpanReader")).L(TimeSpan.FromSeconds(2).Ticks)
+                .S("Smoke").I(50).Time(2)
                 .F(0.5f, -1, 1, 2, 3).S(blend);
         }
 

@@ -88,9 +88,11 @@ namespace GameData.Tests
             return this;
         }
 
-        public Xnb L(long value)
+        /// <summary>A TimeSpan written through ReadObject: the TimeSpanReader index, then its ticks.</summary>
+        public Xnb Time(double seconds)
         {
-            m_writer.Write(value);
+            Ref(Builtin("TimeSpanReader"));
+            m_writer.Write(System.TimeSpan.FromSeconds(seconds).Ticks);
             return this;
         }
 
